@@ -28,29 +28,4 @@ namespace LANNOTRA
         }
 
     }
-
-    public struct FilePattern
-    {
-        public short saveMode;
-        public short saveInterval;
-        public bool ifDefaultName;
-        public string fileName;
-        public System.IO.StreamWriter useLog;
-        public string fileStamp;
-    }
-
-    public struct LogPattern
-    {
-        public CIO io;
-        public double preTicks;
-        public double nextCmdTicks;
-        public string comparedStr;
-        public short compareMode;
-        public CmdDebug cmdPtn;
-        public uint sendLoopCnt;
-        public short errType;
-        public uint timeoutCnt;
-        public uint errorCnt;
-        public bool finished;
-    }
 }

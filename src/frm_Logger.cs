@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace LANNOTRA
+{
+    public class frm_Logger : Form
+    {
+    }
+}
