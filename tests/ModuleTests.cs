@@ -15,15 +15,16 @@ public class ModuleTests
     internal static CIO Connect(string id = "DL302") => new CIO("127.0.0.1", new ModuleStub(0, id).Port);
 
     // Shows what run opens modally; a WinForms timer hands each open form to act and closes it
-    // with OK once act returns true. Returns the last form seen.
+    // with OK once act returns true, or after 20 s. Returns the last form seen.
     internal static Form RunModal(Action run, Func<Form, bool> act)
     {
         Form seen = null;
+        DateTime deadline = DateTime.Now.AddSeconds(20);
         System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
         timer.Tick += (s, e) =>
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
-                if (act(seen = form))
+                if (act(seen = form) || DateTime.Now > deadline)
                     form.DialogResult = DialogResult.OK;
         };
         timer.Start();
