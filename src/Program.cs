@@ -14,9 +14,8 @@ namespace LANNOTRA
         static int Main(string[] args)
         {
             string[] address = args.Length > 1 ? args[1].Split(':') : new string[0];
-            Type plugin = args.Length > 0 ? Type.GetType("LANNOTRA." + args[0]) : null;
-            if (plugin == null || !typeof(IPlugin).IsAssignableFrom(plugin) || address.Length != 2
-                || !int.TryParse(address[1], out int port) || args.Length > 3 || args.Length == 3 && args[2] != "offline")
+            if (args.Length < 2 || args.Length > 3 || Array.IndexOf(new[] { "I752N", "DL_302", "Logger" }, args[0]) < 0
+                || address.Length != 2 || !int.TryParse(address[1], out int port) || args.Length == 3 && args[2] != "offline")
             {
                 Console.WriteLine("usage: LANNOTRA.exe <I752N|DL_302|Logger> <host:port> [offline]");
                 return 1;
@@ -32,7 +31,7 @@ namespace LANNOTRA
                 return 1;
             }
             EventCenter.Raised += (eventName, message) => MessageBox.Show(message, eventName);
-            ((IPlugin)Activator.CreateInstance(plugin)).Execute(io, args.Length == 3);
+            ((IPlugin)Activator.CreateInstance(Type.GetType("LANNOTRA." + args[0]))).Execute(io, args.Length == 3);
             return 0;
         }
     }
