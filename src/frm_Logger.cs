@@ -94,8 +94,9 @@ namespace LANNOTRA
 
         private void SendCommand()
         {
-            string answer = log.io.Send(log.cmdPtn) == 0 ? log.cmdPtn.returnStr : "timeout";
-            if (answer == "timeout")
+            bool answered = log.io.Send(log.cmdPtn) == 0;
+            string answer = answered ? log.cmdPtn.returnStr : "timeout";
+            if (!answered)
                 log.timeoutCnt++;
             else if (log.comparedStr != "" && answer != log.comparedStr)
                 log.errorCnt++;
