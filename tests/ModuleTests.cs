@@ -77,9 +77,10 @@ public class ModuleTests
         Assert.Equal(new[] { "81", "8.0", "120" }, new[] { limit.Text, range.Text, delay.Text });
         Assert.Equal(new[] { "!-12.5", "!8.0", "!120" }, new[] { stub.Answer("$TL1"), stub.Answer("$TR"), stub.Answer("$RD") });
 
+        // Empty or non-numeric text skips that write alone.
         limit.Text = "20"; range.Text = ""; delay.Text = "90";
-        Assert.Throws<FormatException>(() => set.PerformClick());
-        Assert.Equal(new[] { "!+20.0", "!8.0", "!120" }, new[] { stub.Answer("$TL1"), stub.Answer("$TR"), stub.Answer("$RD") });
+        set.PerformClick();
+        Assert.Equal(new[] { "!+20.0", "!8.0", "!90" }, new[] { stub.Answer("$TL1"), stub.Answer("$TR"), stub.Answer("$RD") });
         form.Dispose();
     }
 

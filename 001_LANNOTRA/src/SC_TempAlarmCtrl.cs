@@ -212,30 +212,41 @@ namespace LANNOTRA {
 		
 		/// <summary>
 		/// Writes the three values in a fixed order. Each one is refreshed only when the device
-		/// returns 0, so a rejected value stays as typed. Convert.ToSingle/ToInt16 throw on empty
-		/// or non-numeric text, and that exception stops any later writes.
+		/// returns 0, so a rejected value stays as typed. Empty or non-numeric text skips that
+		/// write alone and stays as typed too.
 		/// </summary>
 		private void btnTempAlarm_Click(object sender, System.EventArgs e)
 		{
-		float input1=Convert.ToSingle(txtAlarmLimit.Text);
-		// Same index 1 as the read in GetTemperatureAlarmLimit, so the refresh reads back the
-		// limit just written.
-		short input2=1;
-		CmdDebug dbg=new CmdDebug("SetTemperatureAlarmLimit");
-		short result=AIProtocol.Set_SC_TemperatureAlarmLimit(this.gIO,ref dbg,input2,input1);
-		if(result==0) GetTemperatureAlarmLimit();
+		CmdDebug dbg;
+		short result;
+		float input1;
+		if(float.TryParse(txtAlarmLimit.Text,out input1))
+		{
+			// Same index 1 as the read in GetTemperatureAlarmLimit, so the refresh reads back the
+			// limit just written.
+			short input2=1;
+			dbg=new CmdDebug("SetTemperatureAlarmLimit");
+			result=AIProtocol.Set_SC_TemperatureAlarmLimit(this.gIO,ref dbg,input2,input1);
+			if(result==0) GetTemperatureAlarmLimit();
+		}
 
-		float input3=Convert.ToSingle(txtAlarmRange.Text);
-		// The debug label reuses the Get name even though this is a set call.
-		dbg=new CmdDebug("GetTemperatureRange");
-		result=AIProtocol.Set_SC_TemperatureAlarmRange(this.gIO,ref dbg,input3);
-		if(result==0) GetTemperatureRange();
+		float input3;
+		if(float.TryParse(txtAlarmRange.Text,out input3))
+		{
+			// The debug label reuses the Get name even though this is a set call.
+			dbg=new CmdDebug("GetTemperatureRange");
+			result=AIProtocol.Set_SC_TemperatureAlarmRange(this.gIO,ref dbg,input3);
+			if(result==0) GetTemperatureRange();
+		}
 		
-		// ToInt16 rejects decimals such as "10.5", while the two float fields accept them.
-		short input4=Convert.ToInt16(txtDelayTime.Text);
-		dbg=new CmdDebug("GetDelayProtectTime");
-		result=AIProtocol.Set_SC_Relay_DelayProtect(this.gIO,ref dbg,input4);
-		if(result==0) GetDelayProtectTime();
+		// short.TryParse rejects decimals such as "10.5", while the two float fields accept them.
+		short input4;
+		if(short.TryParse(txtDelayTime.Text,out input4))
+		{
+			dbg=new CmdDebug("GetDelayProtectTime");
+			result=AIProtocol.Set_SC_Relay_DelayProtect(this.gIO,ref dbg,input4);
+			if(result==0) GetDelayProtectTime();
+		}
 		}
 	}
 }
