@@ -17,29 +17,29 @@ namespace LANNOTRA
                 if (!(io.module.ID.IndexOf("CL21") < 0))
                 {
                     frmCL212 frm = new frmCL212(io, ifOffline);
-                    if (frm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
-                        frm.Text = io.module.ID + "====[" + io.module.Firmware + "]";
+                    frm.Text = io.module.ID + "====[" + io.module.Firmware + "]";
+                    frm.ShowDialog();
                     frm.Dispose();
                 }
                 else if (io.module.ID == "DL10")
                 {
                     frmDL10 frm = new frmDL10(io, ifOffline);
-                    if (frm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
-                        frm.Text = io.module.ID + "====[" + io.module.Firmware + "]";
+                    frm.Text = io.module.ID + "====[" + io.module.Firmware + "]";
+                    frm.ShowDialog();
                     frm.Dispose();
                 }
                 else if (io.module.ID == "DL110" || io.module.ID =="DL110E" || io.module.ID == "DL120" || io.module.ID == "DL120E" || io.module.ID.IndexOf("iSN301") >=0)
                 {
                     frmDL110 frm = new frmDL110(io, ifOffline);
-                    if (frm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
-                        frm.Text = io.module.ID + "====[" + io.module.Firmware + "]";
+                    frm.Text = io.module.ID + "====[" + io.module.Firmware + "]";
+                    frm.ShowDialog();
                     frm.Dispose();
                 }
                 else if (io.module.ID.IndexOf("CL204") >= 0 || io.module.ID.IndexOf("CL207") >= 0 || io.module.ID.IndexOf("CL208") >=0 )
                 {
                     frmCL204 frm = new frmCL204(io, ifOffline);
-                    if (frm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
-                        frm.Text = io.module.ID + "====[" + io.module.Firmware + "]";
+                    frm.Text = io.module.ID + "====[" + io.module.Firmware + "]";
+                    frm.ShowDialog();
                     frm.Dispose(); 
                 }
                 else
@@ -47,8 +47,8 @@ namespace LANNOTRA
                     // Fallback: every ID not matched above, including unknown models, gets the
                     // DL302 dialog.
                     frmDL302 frm = new frmDL302(io, ifOffline);
-                    if (frm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
-                        frm.Text = io.module.ID + "====[" + io.module.Firmware + "]";
+                    frm.Text = io.module.ID + "====[" + io.module.Firmware + "]";
+                    frm.ShowDialog();
                     frm.Dispose();
                 }
             }
