@@ -37,7 +37,11 @@ namespace LANNOTRA
             cbSaveMode.SetBounds(230, 206, 200, 23);
             btnStart.Text = "Start";
             btnStart.Location = new Point(10, 240);
-            btnStart.Click += (s, e) => StartLog();
+            btnStart.Click += (s, e) =>
+            {
+                try { StartLog(); }
+                catch (Exception err) { EventCenter.Raise("Logger Start Failed", err.Message); }
+            };
             btnStop.Text = "Stop";
             btnStop.Location = new Point(100, 240);
             btnStop.Click += (s, e) => StopLog();

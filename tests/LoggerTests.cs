@@ -53,4 +53,18 @@ public class LoggerTests
         Assert.True(new FileInfo(files[0]).Length >= 1024);
         Assert.Equal(40, files.Sum(n => File.ReadAllLines(n).Length));
     }
+
+    [Fact]
+    public void StartWithoutAnAddressReportsTheError()
+    {
+        string raised = null;
+        Action<string, string> handler = (name, message) => raised = name;
+        EventCenter.Raised += handler;
+        frm_Logger f = new frm_Logger();
+        f.Show();
+        f.btnStart.PerformClick();
+        EventCenter.Raised -= handler;
+        f.Dispose();
+        Assert.Equal("Logger Start Failed", raised);
+    }
 }
