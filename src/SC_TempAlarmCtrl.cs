@@ -219,32 +219,31 @@ namespace LANNOTRA {
 		{
 		CmdDebug dbg;
 		short result;
-		float input1;
-		if(float.TryParse(txtAlarmLimit.Text,out input1))
+		float limit;
+		if(float.TryParse(txtAlarmLimit.Text,out limit))
 		{
 			// Same index 1 as the read in GetTemperatureAlarmLimit, so the refresh reads back the
 			// limit just written.
 			short input2=1;
 			dbg=new CmdDebug("SetTemperatureAlarmLimit");
-			result=AIProtocol.Set_SC_TemperatureAlarmLimit(this.gIO,ref dbg,input2,input1);
+			result=AIProtocol.Set_SC_TemperatureAlarmLimit(this.gIO,ref dbg,input2,limit);
 			if(result==0) GetTemperatureAlarmLimit();
 		}
 
-		float input3;
-		if(float.TryParse(txtAlarmRange.Text,out input3))
+		float range;
+		if(float.TryParse(txtAlarmRange.Text,out range))
 		{
-			// The debug label reuses the Get name even though this is a set call.
-			dbg=new CmdDebug("GetTemperatureRange");
-			result=AIProtocol.Set_SC_TemperatureAlarmRange(this.gIO,ref dbg,input3);
+			dbg=new CmdDebug("SetTemperatureRange");
+			result=AIProtocol.Set_SC_TemperatureAlarmRange(this.gIO,ref dbg,range);
 			if(result==0) GetTemperatureRange();
 		}
 		
 		// short.TryParse rejects decimals such as "10.5", while the two float fields accept them.
-		short input4;
-		if(short.TryParse(txtDelayTime.Text,out input4))
+		short delayTime;
+		if(short.TryParse(txtDelayTime.Text,out delayTime))
 		{
-			dbg=new CmdDebug("GetDelayProtectTime");
-			result=AIProtocol.Set_SC_Relay_DelayProtect(this.gIO,ref dbg,input4);
+			dbg=new CmdDebug("SetDelayProtectTime");
+			result=AIProtocol.Set_SC_Relay_DelayProtect(this.gIO,ref dbg,delayTime);
 			if(result==0) GetDelayProtectTime();
 		}
 		}
