@@ -185,7 +185,7 @@ namespace LANNOTRA {
 		{
 		float input=0;
 		CmdDebug dbg=new CmdDebug("GetTemperatureAlarmLimit");
-		short result=AIProtocol.Get_SC_TemperatureAlarmLimit(this.gIO,ref dbg,(short)1,ref input);
+		short result=AIProtocol.Get_SC_TemperatureAlarmLimit(this.gIO,ref dbg,1,ref input);
 		// A non-zero result leaves the box unchanged, so it shows either the designer default or
 		// the last value read.
 		if(result==0)
@@ -224,9 +224,8 @@ namespace LANNOTRA {
 		{
 			// Same index 1 as the read in GetTemperatureAlarmLimit, so the refresh reads back the
 			// limit just written.
-			short input2=1;
 			dbg=new CmdDebug("SetTemperatureAlarmLimit");
-			result=AIProtocol.Set_SC_TemperatureAlarmLimit(this.gIO,ref dbg,input2,limit);
+			result=AIProtocol.Set_SC_TemperatureAlarmLimit(this.gIO,ref dbg,1,limit);
 			if(result==0) GetTemperatureAlarmLimit();
 		}
 
