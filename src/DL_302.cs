@@ -14,7 +14,7 @@ namespace LANNOTRA
             {
                 // Branch order matters: substring checks come before the catch-all, so any ID
                 // containing "CL21" opens this dialog even if it also matches a later rule.
-                if (!(io.module.ID.IndexOf("CL21") < 0))
+                if (io.module.ID.IndexOf("CL21") >= 0)
                 {
                     frmCL212 frm = new frmCL212(io, ifOffline);
                     frm.Text = io.module.ID + "====[" + io.module.Firmware + "]";
